@@ -1,0 +1,39 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays scenes as the console builds them: the engine's state is static, so tests run one after another.</summary>
+public static class Play
+{
+    /// <summary>Loads a scene afresh with the given saved keys and nothing else saved.</summary>
+    public static string Start(string scene, params (string key, int value)[] saved)
+    {
+        Scenes.Register();
+        PlayerPrefs.DeleteAll();
+        foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
+        Time.timeScale = 1;
+        Host.quit = false;
+        return Run(() => Host.Load(scene));
+    }
+
+    /// <summary>Types the commands into the console and returns what they print; no line may be an error.</summary>
+    public static string Run(params string[] commands) => Run(() => { foreach (var c in commands) Shell.Execute(c); });
+
+    static string Run(Action act)
+    {
+        var before = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { act(); }
+        finally { Console.SetOut(before); }
+        Assert.DoesNotContain("error:", output.ToString());
+        return output.ToString();
+    }
+
+    public static GameObject Obj(string name) => Host.Objects.First(o => o.name == name);
+
+    public static T Get<T>(string name) where T : class => Obj(name).GetComponent<T>();
+
+    public static bool On(string name) => Obj(name).activeInHierarchy;
+}
