@@ -15,6 +15,7 @@ public static class Scenes
         Host.Register("mode_selection", ModeSelectionScene);
         Host.Register("level_selection", LevelSelectionScene);
         Host.Register("loading", () => Make("Loading").AddComponent<loading>());
+        Host.Register("career_gameplay", CareerScene);
     }
 
     static GameObject Make(string name, GameObject parent = null, string tag = null, bool on = true, Vector3 at = default)
@@ -93,5 +94,220 @@ public static class Scenes
         select.medal_images = Enumerable.Range(1, 3).Select(i => Make("Medal" + i, root)).ToArray();
         select.timeText = Make("BestTimeText", root).AddComponent<Text>();
         select.LevelLocked = Make("LevelLocked", root, on: false);
+    }
+
+    /// <summary>
+    /// What both driving scenes' managers hold: music source, clips, indicator sound and sprites, and the
+    /// canvas with the in-game panel (steering controls, indicator buttons, then hud, then the hitch
+    /// buttons) and the pause panel with its steering choices. Returns the canvas and the hitch buttons.
+    /// </summary>
+    static (GameObject canvas, GameObject attach, GameObject detach) Controls(dynamic manager, GameObject root, Action<GameObject> hud)
+    {
+        manager.mainAudioSource = root.AddComponent<AudioSource>();
+        manager.btnclick = Clip("click");
+        manager.pauseMenuSound = Clip("pause_music");
+        manager.hornSound = Clip("horn");
+        manager.indicatorSound = Clip("indicator_tick");
+        manager.LeftIndicatorsSprite = new[] { Art("left_on"), Art("left_off") };
+        manager.RightIndicatorsSprite = new[] { Art("right_on"), Art("right_off") };
+        manager.indicators = Make("IndicatorSound", root).AddComponent<AudioSource>();
+        var canvas = Make("Canvas");
+        var inGame = Make("InGamePanel", canvas);
+        var wheel = Make("SteeringWheel", inGame);
+        wheel.AddComponent<SteeringWheel>();
+        manager.steers = new[] { wheel, Make("ArrowButtons", inGame), Make("TiltSteering", inGame) };
+        manager.indicatorButtons = new[] { "Left", "Right" }.Select(side =>
+        {
+            var button = Make(side + "IndicatorButton", inGame);
+            button.AddComponent<Image>().sprite = Art(side.ToLower() + "_off");
+            return button;
+        }).ToArray();
+        hud(inGame);
+        var attach = Make("AttachButton", inGame, on: false);
+        var detach = Make("DetachButton", inGame, on: false);
+        var pause = Make("PausePanel", canvas);
+        manager.preSelectedPanel = Choices(pause);
+        manager.panels = new[] { inGame, pause };
+        return (canvas, attach, detach);
+    }
+
+    static void Lamps(GameObject truck)
+    {
+        Make("Headlights", truck, on: false);
+        Indicators(truck);
+    }
+
+    static void Indicators(GameObject parent)
+    {
+        var indicators = Make("Indicators", parent);
+        foreach (var side in new[] { "Left", "Right" })
+        {
+            var lamp = Make(side, indicators, on: false);
+            lamp.AddComponent<Indicator>();
+            lamp.AddComponent<MeshRenderer>();
+        }
+    }
+
+    static void Cab(GameObject truck, string name)
+    {
+        Make(name, truck, "PlayerTrucks").AddComponent<Collider>();
+    }
+
+    static void Engine(GameObject truck)
+    {
+        var engine = Make("EngineSound", truck, "VehicleAudios").AddComponent<AudioSource>();
+        engine.clip = Clip("truck_engine");
+        engine.loop = engine.playOnAwake = true;
+    }
+
+    static void Parts(GameObject parent, params string[] names)
+    {
+        foreach (var name in names) Make(name, parent);
+    }
+
+    static void Views(GameObject truck)
+    {
+        var views = Make("CameraViews", truck);
+        for (int i = 0; i < 5; i++) Make("View" + i, views, at: new Vector3(0, 2 + i, -8 + 3 * i));
+    }
+
+    /// <summary>
+    /// The trucks of both driving scenes, in the child order the scripts index: the lone tractor
+    /// TrucksFront, the rigs Rig0 and Rig1 (tractor and trailer, off) and the parked trailers Parked0
+    /// and Parked1 with their hitches.
+    /// </summary>
+    static (GameObject front, GameObject[] rigs, GameObject[] parked) Trucks(GameObject parent, GameObject attach)
+    {
+        var front = Make("TrucksFront", parent);
+        front.AddComponent<VehicleController>();
+        var parking = Make("Parking", front, at: new Vector3(0, 0, -3));
+        parking.AddComponent<Distination>().parkingbtn = attach;
+        parking.AddComponent<Collider>();
+        Engine(front);
+        Cab(front, "FrontCab");
+        Parts(front, "Chassis", "Wheels", "Mirrors");
+        Lamps(front);
+        Views(front);
+        var rigs = new GameObject[2];
+        var parked = new GameObject[2];
+        for (int k = 0; k < 2; k++)
+        {
+            rigs[k] = Make("Rig" + k, parent, on: false);
+            var tractor = Make("Tractor" + k, rigs[k]);
+            tractor.AddComponent<VehicleController>();
+            Cab(tractor, "Cab" + k);
+            Engine(tractor);
+            Parts(tractor, "Chassis", "Wheels", "Mirrors");
+            Lamps(tractor);
+            Views(tractor);
+            var trailer = Make("Trailer" + k, rigs[k], at: new Vector3(0, 0, -9));
+            Parts(trailer, "Frame", "Wheels");
+            Indicators(Make("Lamps", trailer));
+            Make("Bed", trailer);
+        }
+        for (int k = 0; k < 2; k++)
+        {
+            parked[k] = Make("Parked" + k, parent, at: new Vector3(20 + 20 * k, 0, 30));
+            Make("Body" + k, parked[k]);
+            var hitch = Make("Hitch" + k, parked[k], "ParkingPoint", at: new Vector3(0, 0, 5));
+            hitch.AddComponent<VehicleBehaviour>().vehicle_number = k;
+            hitch.AddComponent<Collider>();
+        }
+        return (front, rigs, parked);
+    }
+
+    static readonly string[] Objectives =
+    {
+        "Drive to the trailer, hitch it and take it to the drop point.",
+        "Deliver the loaded trailer to both points without losing the goods.",
+        "Hitch the parked trailer and deliver it to the drop point.",
+        "Hitch the parked trailer and deliver it to the drop point.",
+        "Hitch the parked trailer and deliver it to the drop point.",
+        "Hitch the parked trailer and deliver it to the drop point.",
+        "Hitch the parked trailer and deliver it to the drop point.",
+        "Hitch the parked trailer and deliver it to the drop point.",
+        "Hitch the parked trailer and deliver it to the drop point.",
+        "Hitch the first trailer and drop it at the yard, then hitch the second and deliver it.",
+    };
+
+    static void CareerScene()
+    {
+        var camera = MainCamera();
+        camera.AddComponent<AudioSource>().clip = Clip("engine");
+        camera.AddComponent<VehicleCameraController>();
+
+        var root = Make("GameManager");
+        var gm = root.AddComponent<GameManager>();
+        var timer = root.AddComponent<Timer>();
+        var objectives = root.AddComponent<ObjectiveManager>();
+        gm.levelFailedSound = Clip("level_failed");
+        gm.levelCompleteSound = Clip("level_complete");
+        var (canvas, attach, detach) = Controls(gm, root, inGame =>
+        {
+            timer.timerText = Make("TimerText", inGame).AddComponent<Text>();
+            timer.Medals = Enumerable.Range(1, 3).Select(i => Make("Medal" + i, inGame)).ToArray();
+        });
+        var failed = Make("FailedPanel", canvas);
+        var complete = Make("CompletePanel", canvas);
+        timer.DialogueTimeText = Make("DialogueTimeText", complete).AddComponent<Text>();
+        timer.DialogueMedals = Enumerable.Range(1, 3).Select(i => Make("DialogueMedal" + i, complete)).ToArray();
+        gm.RateUsDialogue = Make("RateUsDialogue", complete, on: false);
+        gm.panels = new[] { gm.panels[0], gm.panels[1], failed, complete, Make("FinalPanel", canvas) };
+        gm.ObjectiveScreen = Make("ObjectiveScreen", canvas, on: false);
+        objectives.objtext = Make("ObjectiveText", gm.ObjectiveScreen).AddComponent<Text>();
+        objectives.Objectives = Objectives;
+        timer.Time1 = Enumerable.Range(0, 10).Select(n => 60f + 15 * n).ToArray();
+        timer.Time2 = timer.Time1.Select(t => 2 * t).ToArray();
+
+        var levels = Make("LevelManager");
+        var level = levels.AddComponent<LevelManager>();
+        gm.levelmanager = levels;
+        level.MiniMap = Make("MiniMap", levels);
+        level.MiniMap.AddComponent<bl_MiniMap>();
+        level.DestinationChange = Make("DestinationMarker", levels);
+        level.DestinationChange.AddComponent<bl_MiniMapItem>();
+        level.Destinations = new Destinations[10];
+        level.starting = new GameObject[10];
+        for (int n = 0; n < 10; n++)
+        {
+            level.Destinations[n] = new Destinations
+            {
+                StartingPoint = Make("StartPoint" + n, levels, at: new Vector3(200 * n, 0, 0)),
+                DestinationPoint = Enumerable.Range(0, n == 9 ? 4 : 2).Select(k =>
+                {
+                    var point = Make($"L{n}Destination{k}", levels, on: false, at: new Vector3(200 * n, 0, 100 * (k + 1)));
+                    point.AddComponent<MeshRenderer>();
+                    point.AddComponent<Collider>();
+                    if (!(k == 0 && n != 1 || k == 2 && n == 9))
+                    {
+                        var end = point.AddComponent<EndPoint>();
+                        end.parkingbutton = attach;
+                        end.detachbutton = detach;
+                    }
+                    return point;
+                }).ToArray(),
+            };
+            level.starting[n] = Make("Props" + n, levels, on: false);
+        }
+        Make("SpotA", level.starting[9]);
+        var spotB = Make("SpotB", level.starting[9]);
+        Make("SpotBase", spotB);
+        Make("SpotTrailer", spotB, on: false);
+
+        var trucksRoot = Make("TrucksManager");
+        var trucks = trucksRoot.AddComponent<TrucksManager>();
+        level.Trucks = trucksRoot;
+        trucks.mainAudioSource = trucksRoot.AddComponent<AudioSource>();
+        trucks.attachTruckSound = Clip("attach");
+        trucks.level = levels;
+        trucks.attaching = attach;
+        trucks.detaching = detach;
+        (trucks.TrucksFront, trucks.Trucks, trucks.TrucksBack) = Trucks(trucksRoot, attach);
+        trucks.parking = trucks.TrucksFront.transform.GetChild(0).gameObject;
+        level.MiniMap.GetComponent<bl_MiniMap>().m_Target = trucks.TrucksFront;
+        var zone = Make("LuggageZone", trucks.Trucks[0].transform.GetChild(1).GetChild(3).gameObject);
+        zone.AddComponent<Luggage_Drop>();
+        zone.AddComponent<Collider>();
+        Make("Goods", zone, "Goods").AddComponent<Collider>();
     }
 }

@@ -34,8 +34,8 @@ public static class Shell
             case "wait" when numeric:
                 for (float t = 0; t < number - 1e-4f; t += FrameSeconds) Host.Frame(FrameSeconds);
                 break;
-            case "show" when w.Length <= 2:
-                Show(w.Length == 2 ? w[1] : null);
+            case "show":
+                Show(w.Length > 1 ? string.Join(' ', w[1..]) : null);
                 break;
             case "quit" when w.Length == 1:
                 Host.quit = true;
@@ -84,7 +84,8 @@ public static class Shell
 
     static void Print(GameObject go, string indent)
     {
-        var parts = go.GetComponents<Component>().Where(c => !(c is Transform t) || t.position.x != 0 || t.position.y != 0 || t.position.z != 0);
+        var from = go.transform.parent == null ? default : go.transform.parent.position;
+        var parts = go.GetComponents<Component>().Where(c => !(c is Transform t) || !t.position.Equals(from));
         Console.WriteLine($"{indent}{go.name}{(go.tag == "Untagged" ? "" : " [" + go.tag + "]")}{(go.activeInHierarchy ? "" : " (off)")}{(parts.Any() ? ": " : "")}{string.Join("; ", parts)}");
         for (int i = 0; i < go.transform.childCount; i++)
             if (go.transform.GetChild(i).gameObject.activeSelf) Print(go.transform.GetChild(i).gameObject, indent + "  ");

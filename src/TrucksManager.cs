@@ -57,10 +57,9 @@ public int count;
 	{
 		mainAudioSource.PlayOneShot(attachTruckSound);
 		// Values below 10 index TrucksBack and Trucks; 10 only advances the task.
-		selectedTruck = destination.this_vehicle;
-
-		if(selectedTruck < 10)
+		if(destination.this_vehicle < 10)
 		{
+		    selectedTruck = destination.this_vehicle;
 		    TrucksBack[selectedTruck].SetActive(false);
 		    TrucksFront.SetActive(false);
 			

@@ -60,7 +60,7 @@ namespace UnityEngine
             Starts();
             foreach (var b in Live().Where(started.Contains).ToList())
                 if (b.enabled && b.gameObject.activeInHierarchy) Send(b, "Update");
-            foreach (var w in waiting.Where(w => w.at <= Time.time).ToList())
+            foreach (var w in waiting.Where(w => w.at <= Time.time + 1e-4f).ToList())
             {
                 if (!waiting.Remove(w)) continue;
                 if (w.routine != null) Step(w.owner, w.routine);
@@ -137,7 +137,11 @@ namespace UnityEngine
             return null;
         }
 
-        static void Report(Exception e) =>
-            Console.WriteLine($"error: {e.GetType().Name}: {e.Message} (at {e.TargetSite?.DeclaringType?.Name}.{e.TargetSite?.Name})");
+        static void Report(Exception e)
+        {
+            var at = new System.Diagnostics.StackTrace(e).GetFrames().Select(f => f.GetMethod())
+                .FirstOrDefault(m => m?.DeclaringType != null && m.DeclaringType.Assembly != typeof(object).Assembly);
+            Console.WriteLine($"error: {e.GetType().Name}: {e.Message} (at {at?.DeclaringType.Name}.{at?.Name})");
+        }
     }
 }

@@ -17,6 +17,13 @@ public static class Play
         return Run(() => Host.Load(scene));
     }
 
+    /// <summary>Starts career level n as level selection and loading start it, with the given saved keys.</summary>
+    public static string Level(int n, params (string key, int value)[] saved)
+    {
+        LevelSelection.levelSelected = n;
+        return Start("career_gameplay", saved);
+    }
+
     /// <summary>Types the commands into the console and returns what they print; no line may be an error.</summary>
     public static string Run(params string[] commands) => Run(() => { foreach (var c in commands) Shell.Execute(c); });
 
