@@ -16,6 +16,8 @@ public static class Scenes
         Host.Register("level_selection", LevelSelectionScene);
         Host.Register("loading", () => Make("Loading").AddComponent<loading>());
         Host.Register("career_gameplay", CareerScene);
+        Host.Register("free_gameplay", FreeScene);
+        Host.Register("truck_selection", TruckSelectionScene);
     }
 
     static GameObject Make(string name, GameObject parent = null, string tag = null, bool on = true, Vector3 at = default)
@@ -37,6 +39,14 @@ public static class Scenes
         var camera = Make("Main Camera", tag: "MainCamera");
         camera.AddComponent<Camera>();
         return camera;
+    }
+
+    /// <summary>The driving scenes' camera: engine sound and the vehicle camera controller.</summary>
+    static void DrivingCamera()
+    {
+        var camera = MainCamera();
+        camera.AddComponent<AudioSource>().clip = Clip("engine");
+        camera.AddComponent<VehicleCameraController>();
     }
 
     /// <summary>The three steering choices, as buttons in Steer order 0, 1, 2.</summary>
@@ -232,9 +242,7 @@ public static class Scenes
 
     static void CareerScene()
     {
-        var camera = MainCamera();
-        camera.AddComponent<AudioSource>().clip = Clip("engine");
-        camera.AddComponent<VehicleCameraController>();
+        DrivingCamera();
 
         var root = Make("GameManager");
         var gm = root.AddComponent<GameManager>();
@@ -309,5 +317,34 @@ public static class Scenes
         zone.AddComponent<Luggage_Drop>();
         zone.AddComponent<Collider>();
         Make("Goods", zone, "Goods").AddComponent<Collider>();
+    }
+
+    static void FreeScene()
+    {
+        DrivingCamera();
+        var root = Make("FreeModeGameManager");
+        var gm = root.AddComponent<FreeModeGameManager>();
+        gm.gamePlaySound = Clip("gameplay_music");
+        var (_, attach, detach) = Controls(gm, root, inGame => { });
+        var trucksRoot = Make("TrucksManager");
+        var free = trucksRoot.AddComponent<FreeMode>();
+        free.attaching = attach;
+        free.detaching = detach;
+        free.MiniMap = Make("MiniMap", trucksRoot);
+        (free.TrucksFront, free.Trucks, free.TrucksBack) = Trucks(trucksRoot, attach);
+        free.MiniMap.AddComponent<bl_MiniMap>().m_Target = free.TrucksFront;
+        free.parking = free.TrucksFront.transform.GetChild(0).gameObject;
+    }
+
+    static void TruckSelectionScene()
+    {
+        MainCamera().AddComponent<VehicleCameraController>();
+        var root = Make("TruckSelection");
+        root.AddComponent<TruckSelection>().trucks = Enumerable.Range(0, 8).Select(i =>
+        {
+            var truck = Make("Truck" + i, root, at: new Vector3(10 * i, 0, 0));
+            Make("Tractor" + i, truck).AddComponent<VehicleController>();
+            return truck;
+        }).ToArray();
     }
 }

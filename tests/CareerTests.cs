@@ -7,7 +7,6 @@ using static Play;
 public class CareerTests
 {
     static VehicleController Driven => Get<GameManager>("GameManager").vc;
-    static VehicleCameraController View => Get<VehicleCameraController>("Main Camera");
     static bool VehicleSoundsOn => GameObject.FindGameObjectsWithTag("VehicleAudios").All(o => o.GetComponent<AudioSource>().enabled);
 
     [Fact]
@@ -241,13 +240,7 @@ public class CareerTests
     {
         Level(7);
         Run("press GameManager.btnEvents Ok");
-        var views = Obj("TrucksFront").transform.GetChild(8);
-        for (int i = 1; i <= 5; i++)
-        {
-            Run("press TrucksManager.changeCameraAngles");
-            Assert.Same(views.GetChild(i % 5), View.target);
-            Assert.Equal(i == 5, View.smoothFollowSettings.followVelocity);
-        }
+        CycleViews("press TrucksManager.changeCameraAngles");
         Run("press TrucksManager.changeCameraAngles", "press TrucksManager.changeCameraAngles", "trigger stay Parking Hitch0", "press TrucksManager.AttachingBack");
         Assert.Same(Obj("Tractor0").transform.GetChild(7).GetChild(2), View.target);
         Assert.Equal(Obj("Tractor0").transform.GetChild(7).GetChild(2).position, Obj("Main Camera").transform.position);

@@ -42,5 +42,19 @@ public static class Play
 
     public static T Get<T>(string name) where T : class => Obj(name).GetComponent<T>();
 
+    public static EVP.VehicleCameraController View => Get<EVP.VehicleCameraController>("Main Camera");
+
+    /// <summary>Five presses of the view button show views 1 to 4 of the lone tractor and then view 0, the only one that follows velocity.</summary>
+    public static void CycleViews(string press)
+    {
+        var views = Obj("TrucksFront").transform.GetChild(8);
+        for (int i = 1; i <= 5; i++)
+        {
+            Run(press);
+            Assert.Same(views.GetChild(i % 5), View.target);
+            Assert.Equal(i == 5, View.smoothFollowSettings.followVelocity);
+        }
+    }
+
     public static bool On(string name) => Obj(name).activeInHierarchy;
 }
