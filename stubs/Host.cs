@@ -69,6 +69,7 @@ namespace UnityEngine
             if (pending != null) Load(pending);
         }
 
+        /// <summary>Starts every live behaviour that has not started, as the engine does before updates, input and physics.</summary>
         public static void Starts()
         {
             List<Behaviour> due;
