@@ -192,7 +192,7 @@ public class FreeModeGameManager : MonoBehaviour {
          if(!isLightOn){
            // Decided again on each press, so if the vehicle swaps while lights are on, the flag
            // and the visible lights can disagree.
-           if(free.Trucks[free.selectedTruck].activeSelf){
+           if(free.Trucks[free.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy){
               free.Trucks[free.selectedTruck].transform.GetChild(0).GetChild(5).gameObject.SetActive(true);
                isLightOn = true;
            }else{
@@ -200,7 +200,7 @@ public class FreeModeGameManager : MonoBehaviour {
                isLightOn = true;
            }
         }else{
-            if(free.Trucks[free.selectedTruck].activeSelf){
+            if(free.Trucks[free.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy){
               free.Trucks[free.selectedTruck].transform.GetChild(0).GetChild(5).gameObject.SetActive(false);
                isLightOn = false;
            }else{
@@ -215,7 +215,7 @@ public class FreeModeGameManager : MonoBehaviour {
         if(!isleftLightOn)
         {
              indicatorButtons[0].GetComponent<Image>().sprite = LeftIndicatorsSprite[0];
-            if (free.Trucks[free.selectedTruck].activeSelf)
+            if (free.Trucks[free.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 // Left lamp on the tractor (child 6) and on the trailer (child 1) both blink while
                 // coupled.
@@ -241,7 +241,7 @@ public class FreeModeGameManager : MonoBehaviour {
 
         }else{
              indicatorButtons[0].GetComponent<Image>().sprite = LeftIndicatorsSprite[1];
-            if (free.Trucks[free.selectedTruck].activeSelf)
+            if (free.Trucks[free.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 free.Trucks[free.selectedTruck].transform.GetChild(0).GetChild(6).GetChild(0).gameObject.SetActive(false);
                 free.Trucks[free.selectedTruck].transform.GetChild(1).GetChild(2).GetChild(0).GetChild(0).gameObject.SetActive(false);
@@ -268,7 +268,7 @@ public class FreeModeGameManager : MonoBehaviour {
           indicatorButtons[1].GetComponent<Image>().sprite =RightIndicatorsSprite[0];
         if (!isrightLightOn)
         {
-            if (free.Trucks[free.selectedTruck].activeSelf)
+            if (free.Trucks[free.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 free.Trucks[free.selectedTruck].transform.GetChild(0).GetChild(6).GetChild(1).gameObject.SetActive(true);
                 free.Trucks[free.selectedTruck].transform.GetChild(1).GetChild(2).GetChild(0).GetChild(1).gameObject.SetActive(true);
@@ -290,7 +290,7 @@ public class FreeModeGameManager : MonoBehaviour {
         }
         else
         {   indicatorButtons[1].GetComponent<Image>().sprite = RightIndicatorsSprite[1];
-            if (free.Trucks[free.selectedTruck].activeSelf)
+            if (free.Trucks[free.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 free.Trucks[free.selectedTruck].transform.GetChild(0).GetChild(6).GetChild(1).gameObject.SetActive(false);
                 free.Trucks[free.selectedTruck].transform.GetChild(1).GetChild(2).GetChild(0).GetChild(1).gameObject.SetActive(false);

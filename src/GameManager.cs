@@ -334,13 +334,13 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Trucks[selectedTruck] active means the single truck setup used on level 1; otherwise the
+    /// Trucks[selectedTruck]'s tractor shown means the coupled rig is driven; otherwise the
     /// light lives under TrucksFront, so the child indices differ per model.
     /// </summary>
     public void headlights() {
         if (isLightOn == false)
         {
-            if (trucks.Trucks[trucks.selectedTruck].activeSelf)
+            if (trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).GetChild(5).gameObject.SetActive(true);
                 isLightOn = true;
@@ -353,7 +353,7 @@ public class GameManager : MonoBehaviour {
         }
         else
         {
-            if (trucks.Trucks[trucks.selectedTruck].activeSelf)
+            if (trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).GetChild(5).gameObject.SetActive(false);
                 isLightOn = false;
@@ -371,7 +371,7 @@ public class GameManager : MonoBehaviour {
         {
             // Sprite 0 is the lit button look and sprite 1 the unlit one.
             indicatorButtons[0].GetComponent<Image>().sprite = LeftIndicatorsSprite[0];
-            if (trucks.Trucks[trucks.selectedTruck].activeSelf)
+            if (trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).GetChild(6).GetChild(0).gameObject.SetActive(true);
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(1).GetChild(2).GetChild(0).GetChild(0).gameObject.SetActive(true);
@@ -396,7 +396,7 @@ public class GameManager : MonoBehaviour {
         else
         {
             indicatorButtons[0].GetComponent<Image>().sprite = LeftIndicatorsSprite[1];
-            if (trucks.Trucks[trucks.selectedTruck].activeSelf)
+            if (trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).GetChild(6).GetChild(0).gameObject.SetActive(false);
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(1).GetChild(2).GetChild(0).GetChild(0).gameObject.SetActive(false);
@@ -421,7 +421,7 @@ public class GameManager : MonoBehaviour {
         if (isrightLightOn == false)
         {
             indicatorButtons[1].GetComponent<Image>().sprite = RightIndicatorsSprite[0];
-            if (trucks.Trucks[trucks.selectedTruck].activeSelf)
+            if (trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).GetChild(6).GetChild(1).gameObject.SetActive(true);
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(1).GetChild(2).GetChild(0).GetChild(1).gameObject.SetActive(true);
@@ -444,7 +444,7 @@ public class GameManager : MonoBehaviour {
         else
         {
             indicatorButtons[1].GetComponent<Image>().sprite = RightIndicatorsSprite[1];
-            if (trucks.Trucks[trucks.selectedTruck].activeSelf)
+            if (trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).gameObject.activeInHierarchy)
             {
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(0).GetChild(6).GetChild(1).gameObject.SetActive(false);
                 trucks.Trucks[trucks.selectedTruck].transform.GetChild(1).GetChild(2).GetChild(0).GetChild(1).gameObject.SetActive(false);

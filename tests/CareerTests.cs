@@ -135,6 +135,9 @@ public class CareerTests
         Assert.True(On("TrucksFront") && !On("Tractor0") && !On("DetachButton") && On("L9Destination2") && On("SpotTrailer"));
         Assert.Same(Get<VehicleController>("TrucksFront"), Driven);
         Assert.Equal(Obj("Tractor0").transform.position, Obj("TrucksFront").transform.position);
+        Run("press GameManager.headlights", "press GameManager.rightIndicator");
+        var front = Obj("TrucksFront").transform;
+        Assert.True(front.GetChild(6).gameObject.activeSelf && front.GetChild(7).GetChild(1).gameObject.activeSelf);
         Run("trigger stay Parking Hitch1", "press TrucksManager.AttachingBack");
         Assert.True(On("Rig1") && !On("SpotB") && On("L9Destination3"));
         Assert.Same(Get<VehicleController>("Tractor1"), Driven);

@@ -105,6 +105,8 @@ public class FreeTests
         Run("press FreeModeGameManager.leftIndicator");
         Assert.False(Rig.GetChild(1).GetChild(2).GetChild(0).GetChild(0).gameObject.activeSelf);
         Assert.Equal("left_off", Get<Image>("LeftIndicatorButton").sprite.name);
+        Run("press FreeModeGameManager.headlights", "press FreeMode.DetachingBack", "press FreeModeGameManager.headlights", "press FreeModeGameManager.leftIndicator");
+        Assert.True(front.GetChild(6).gameObject.activeSelf && front.GetChild(7).GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]
