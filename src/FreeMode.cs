@@ -60,15 +60,15 @@ public class FreeMode : MonoBehaviour {
             detaching.SetActive(true);
             attaching.SetActive(false);
 
-            // A fifth child under child 1 is a tractor pose; the coupled tractor is moved onto it
-            // before activation so it appears where that pose was.
+            // A fifth child under child 1 is the parking point that a detach left on the tractor's
+            // pose; the coupled tractor is moved onto it before activation so it appears there.
             if (Trucks[selectedTruck].transform.GetChild(1).transform.childCount > 4) {
-                Transform trailerTransform = Trucks[selectedTruck].transform.GetChild(1).transform.GetChild(4).GetComponent<Transform>();
-                Trucks[selectedTruck].transform.GetChild(0).transform.position = trailerTransform.position;
-                Trucks[selectedTruck].transform.GetChild(0).transform.rotation = trailerTransform.rotation;
+                Transform parkingPoint = Trucks[selectedTruck].transform.GetChild(1).transform.GetChild(4).GetComponent<Transform>();
+                Trucks[selectedTruck].transform.GetChild(0).transform.position = parkingPoint.position;
+                Trucks[selectedTruck].transform.GetChild(0).transform.rotation = parkingPoint.rotation;
                 Trucks[selectedTruck].transform.GetChild(0).gameObject.SetActive(true);
 
-                // The pose object is hidden while coupled and shown again on detach.
+                // The parking point is hidden while coupled and shown again on detach.
                 Trucks[selectedTruck].transform.GetChild(1).transform.GetChild(4).gameObject.SetActive(false);
             }
         }
@@ -89,23 +89,23 @@ public class FreeMode : MonoBehaviour {
     {
 
         Transform detachedCar = Trucks[selectedTruck].transform.GetChild(0).GetComponent<Transform>();
-        // More than one child means the parked trailer is still under TrucksBack; after the first
-        // detach it is reparented under the rig, so later detaches take the else branch.
+        // More than one child means the parked trailer's parking point is still under TrucksBack;
+        // the first detach reparents it under the rig, so later detaches take the else branch.
         if (TrucksBack[selectedTruck].transform.childCount > 1)
         {
-            Transform trailerTransform = TrucksBack[selectedTruck].transform.GetChild(1).GetComponent<Transform>();
-            // Trailer is placed on the tractor's current pose.
-            trailerTransform.position = detachedCar.position;
-            trailerTransform.rotation = detachedCar.rotation;
+            Transform parkingPoint = TrucksBack[selectedTruck].transform.GetChild(1).GetComponent<Transform>();
+            // The parking point is placed on the tractor's current pose.
+            parkingPoint.position = detachedCar.position;
+            parkingPoint.rotation = detachedCar.rotation;
             Trucks[selectedTruck].transform.GetChild(0).gameObject.SetActive(false);
 
             TrucksFront.transform.position = detachedCar.position;
             TrucksFront.transform.rotation = detachedCar.rotation;
             TrucksFront.SetActive(true);
 
-            Transform frontplane = Trucks[selectedTruck].transform.GetChild(1).GetComponent<Transform>();
-            // Moves the trailer into the coupled rig, so the TrucksBack check fails next time.
-            TrucksBack[selectedTruck].transform.GetChild(1).transform.parent = frontplane.transform;
+            Transform rigTrailer = Trucks[selectedTruck].transform.GetChild(1).GetComponent<Transform>();
+            // Moves the parking point into the coupled rig's trailer, so the TrucksBack check fails next time.
+            TrucksBack[selectedTruck].transform.GetChild(1).transform.parent = rigTrailer.transform;
             mini.m_Target = TrucksFront;
             gm.SetSelectedVehicle(TrucksFront.GetComponent<EVP.VehicleController>());
 

@@ -9,7 +9,7 @@ using EVP;
 public class GameManager : MonoBehaviour {
     LevelManager level;
     public GameObject levelmanager;
-    Timer this_time;
+    Timer timer;
     int currentLevel;
     public VehicleController vc;
 
@@ -58,7 +58,7 @@ public class GameManager : MonoBehaviour {
         isrightLightOn = false;
     
         level = levelmanager.GetComponent<LevelManager>();
-        this_time = GetComponent<Timer>();
+        timer = GetComponent<Timer>();
         // Read from the static set by LevelSelection before the scene loads, so it survives the
         // scene change.
         currentLevel = LevelSelection.levelSelected;
@@ -88,11 +88,11 @@ public class GameManager : MonoBehaviour {
     
         // Vehicle sounds are found by the "VehicleAudios" tag and silenced so they don't play over
         // the failure music.
-        GameObject[] allaudio_sources = GameObject.FindGameObjectsWithTag("VehicleAudios");
+        GameObject[] vehicleAudios = GameObject.FindGameObjectsWithTag("VehicleAudios");
 
-        foreach (GameObject objects in allaudio_sources)
+        foreach (GameObject vehicleAudio in vehicleAudios)
             {
-            objects.GetComponent<AudioSource>().enabled = false;
+            vehicleAudio.GetComponent<AudioSource>().enabled = false;
             }
     }
 
@@ -101,15 +101,15 @@ public class GameManager : MonoBehaviour {
         Camera.main.GetComponent<AudioSource>().enabled = false;
         // isComplete is cleared at the end of this block, so a second call saves nothing and
         // replays no music; only the vehicle audio is switched off again.
-        if (this_time.isComplete == true)
+        if (timer.isComplete == true)
         {
             mainAudioSource.enabled = true;
             mainAudioSource.clip = levelCompleteSound;
             mainAudioSource.loop = false;
             mainAudioSource.Play();
-            int medals_won = this_time.currentMedals;
+            int medals_won = timer.currentMedals;
             // The timer value is floored to whole seconds, so 83.9 is stored as 83.
-            int best_time = Mathf.FloorToInt(this_time.timeStart);
+            int best_time = Mathf.FloorToInt(timer.timeStart);
             SetMedals(currentLevel, medals_won);
             SetBestTime(currentLevel, best_time);
             // Levels 2 and 6 offer the rate dialogue until RateUs has been set to 1.
@@ -135,12 +135,12 @@ public class GameManager : MonoBehaviour {
             {
                 PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
             }
-            this_time.isComplete = false;
+            timer.isComplete = false;
         }
-        GameObject[] allaudio_sources = GameObject.FindGameObjectsWithTag("VehicleAudios");
-        foreach (GameObject objects in allaudio_sources)
+        GameObject[] vehicleAudios = GameObject.FindGameObjectsWithTag("VehicleAudios");
+        foreach (GameObject vehicleAudio in vehicleAudios)
         {
-            objects.GetComponent<AudioSource>().enabled = false;
+            vehicleAudio.GetComponent<AudioSource>().enabled = false;
         }
     }
 
@@ -190,10 +190,10 @@ public class GameManager : MonoBehaviour {
 
             case "Continue":
                 Time.timeScale = 1;
-                GameObject[] allaudio_sources = GameObject.FindGameObjectsWithTag("VehicleAudios");
-                foreach (GameObject objects in allaudio_sources)
+                GameObject[] vehicleAudios = GameObject.FindGameObjectsWithTag("VehicleAudios");
+                foreach (GameObject vehicleAudio in vehicleAudios)
                 {
-                    objects.GetComponent<AudioSource>().enabled = true;
+                    vehicleAudio.GetComponent<AudioSource>().enabled = true;
                 }
                 ActivatingPanels(0);
                 Camera.main.GetComponent<AudioSource>().enabled = true;
@@ -215,10 +215,10 @@ public class GameManager : MonoBehaviour {
                 // The steering buttons' order in preSelectedPanel must match the Steer values 0 to
                 // 2.
                 preSelectedPanel[PlayerPrefs.GetInt("Steer")].GetComponent<Button>().Select();
-                GameObject[] allaudio_source = GameObject.FindGameObjectsWithTag("VehicleAudios");
-                foreach (GameObject objects in allaudio_source)
+                GameObject[] pausedAudios = GameObject.FindGameObjectsWithTag("VehicleAudios");
+                foreach (GameObject vehicleAudio in pausedAudios)
                 {
-                    objects.GetComponent<AudioSource>().enabled = false;
+                    vehicleAudio.GetComponent<AudioSource>().enabled = false;
                 }
                 break;
 

@@ -17,7 +17,7 @@ public class LevelManager : MonoBehaviour {
 	public int levelIndex;
 
 	//Getting activated truck
-	private TrucksManager selectedTruck;
+	private TrucksManager trucksManager;
 	GameManager gm;
 
 	//Level Variables for Trucks and Respective Trucks
@@ -33,7 +33,7 @@ public class LevelManager : MonoBehaviour {
 
         //Selected Destination And Truck
 		levelIndex = LevelSelection.levelSelected;
-        selectedTruck = Trucks.GetComponent<TrucksManager>();
+        trucksManager = Trucks.GetComponent<TrucksManager>();
 
         //Mini Map Variables
         mini = MiniMap.GetComponent<bl_MiniMap>();
@@ -47,9 +47,9 @@ public class LevelManager : MonoBehaviour {
 
         // Level 1 drives the truck in Trucks[0]; every other level drives TrucksFront.
         if (levelIndex == 1)
-        { gm.SetSelectedVehicle(selectedTruck.Trucks[0].transform.GetChild(0).GetComponent<EVP.VehicleController>()); }
+        { gm.SetSelectedVehicle(trucksManager.Trucks[0].transform.GetChild(0).GetComponent<EVP.VehicleController>()); }
         else
-        { gm.SetSelectedVehicle(selectedTruck.TrucksFront.GetComponent<EVP.VehicleController>()); }
+        { gm.SetSelectedVehicle(trucksManager.TrucksFront.GetComponent<EVP.VehicleController>()); }
 
 	}
 
@@ -95,28 +95,28 @@ public class LevelManager : MonoBehaviour {
     }
 	public void startingPositions(int val) {
 		if (val == 1) {
-			selectedTruck.Trucks[0].transform.position = currentStartingPoint.transform.position;
-			selectedTruck.Trucks[0].transform.rotation = currentStartingPoint.transform.rotation;
-			selectedTruck.Trucks[0].SetActive(true);
-			selectedTruck.TrucksFront.SetActive(false);
+			trucksManager.Trucks[0].transform.position = currentStartingPoint.transform.position;
+			trucksManager.Trucks[0].transform.rotation = currentStartingPoint.transform.rotation;
+			trucksManager.Trucks[0].SetActive(true);
+			trucksManager.TrucksFront.SetActive(false);
 			// The camera controller is switched off while its target changes and turned on again
 			// 0.3 seconds later by camActive.
 			Camera.main.GetComponent<EVP.VehicleCameraController>().enabled = false;
-			Camera.main.GetComponent<EVP.VehicleCameraController>().target = selectedTruck.Trucks[0].transform.GetChild(0);
+			Camera.main.GetComponent<EVP.VehicleCameraController>().target = trucksManager.Trucks[0].transform.GetChild(0);
 			Invoke("camActive",0.3f);
-			mini.m_Target = selectedTruck.Trucks[0].transform.GetChild(0).gameObject;
+			mini.m_Target = trucksManager.Trucks[0].transform.GetChild(0).gameObject;
             
         }else{
 			if (val == 0) {
-				selectedTruck.TrucksBack[val].transform.GetChild (1).tag = "DestinationPoint";
+				trucksManager.TrucksBack[val].transform.GetChild (1).tag = "DestinationPoint";
 			}
 			if (val == 9) {
-				selectedTruck.Trucks[0].transform.GetChild(0).GetChild(0).tag = "Level10Truck";
+				trucksManager.Trucks[0].transform.GetChild(0).GetChild(0).tag = "Level10Truck";
 			}
-			selectedTruck.TrucksFront.transform.position = currentStartingPoint.transform.position;
-			selectedTruck.TrucksFront.transform.rotation = currentStartingPoint.transform.rotation;
+			trucksManager.TrucksFront.transform.position = currentStartingPoint.transform.position;
+			trucksManager.TrucksFront.transform.rotation = currentStartingPoint.transform.rotation;
 			Camera.main.GetComponent<EVP.VehicleCameraController> ().enabled = false;
-			Camera.main.GetComponent<EVP.VehicleCameraController> ().target = selectedTruck.TrucksFront.transform;
+			Camera.main.GetComponent<EVP.VehicleCameraController> ().target = trucksManager.TrucksFront.transform;
 			Invoke("camActive",0.3f);
 		} 
     }

@@ -25,7 +25,7 @@ public class TrucksManager : MonoBehaviour {
 
 	public GameObject[] TrucksBack;
 
-	LevelManager Levelmanager; 
+	LevelManager levelManager; 
     
     public GameObject level;
 
@@ -42,11 +42,11 @@ public int count;
 		count = 0;
 		destination = parking.GetComponent<Distination>();
 
-		Levelmanager = level.GetComponent<LevelManager>();
+		levelManager = level.GetComponent<LevelManager>();
 
 		isfirstTruck = true;
 
-		mini = Levelmanager.MiniMap.GetComponent<bl_MiniMap>();
+		mini = levelManager.MiniMap.GetComponent<bl_MiniMap>();
 
 		gm = GameObject.Find("GameManager").GetComponent<GameManager>();
 		setCameraAngles();
@@ -65,15 +65,15 @@ public int count;
 			
             // Level 9 has two starting markers: the first attach hides child 0, later ones hide
             // child 1.
-            if(Levelmanager.levelIndex==9)
+            if(levelManager.levelIndex==9)
             {
                if(isfirstTruck)
                 {
-			    Levelmanager.starting[9].transform.GetChild(0).gameObject.SetActive(false);
+			    levelManager.starting[9].transform.GetChild(0).gameObject.SetActive(false);
 			    	    	    isfirstTruck=false;
                 }else
                 {
-				Levelmanager.starting[9].transform.GetChild(1).gameObject.SetActive(false);
+				levelManager.starting[9].transform.GetChild(1).gameObject.SetActive(false);
                 }
 			}
 
@@ -85,10 +85,10 @@ public int count;
 
 			attaching.SetActive(false);
 
-			Levelmanager.taskUpdate();
+			levelManager.taskUpdate();
 		}else if(destination.this_vehicle == 10)
 		{   
-    	 	Levelmanager.taskUpdate();
+    	 	levelManager.taskUpdate();
 		}
 
 
@@ -98,13 +98,13 @@ public int count;
 	public void DetachingBack()
 	{
 	     // Uses selectedTruck from the last attach, so this must follow AttachingBack.
-	     Transform t = Trucks[selectedTruck].transform.GetChild(0).GetComponent<Transform>();
+	     Transform tractor = Trucks[selectedTruck].transform.GetChild(0).GetComponent<Transform>();
 
 	     Trucks[selectedTruck].transform.GetChild(0).gameObject.SetActive(false);
 	
 	    // The cab takes the combined truck's pose so the swap happens in place.
-	    TrucksFront.transform.position = t.position;
-	    TrucksFront.transform.rotation = t.rotation;
+	    TrucksFront.transform.position = tractor.position;
+	    TrucksFront.transform.rotation = tractor.rotation;
 	
 	    TrucksFront.SetActive(true);
 	
@@ -116,14 +116,14 @@ public int count;
       
 		setCameraAngles();
 		
-    if(Levelmanager.levelIndex==9)
+    if(levelManager.levelIndex==9)
     {
-    Levelmanager.starting[9].transform.GetChild(0).gameObject.SetActive(false);  
+    levelManager.starting[9].transform.GetChild(0).gameObject.SetActive(false);  
     }
 	    
 		detaching.SetActive(false);
 
-		Levelmanager.taskUpdate();
+		levelManager.taskUpdate();
 
 	}
 	public void changeCameraAngles()
