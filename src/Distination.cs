@@ -12,7 +12,7 @@ public class Distination : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        bus = GetComponent<Transform>();
+        bus = transform;
     }
 	
 	// Update is called once per frame

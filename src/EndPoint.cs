@@ -6,7 +6,6 @@ public class EndPoint : MonoBehaviour {
     public GameObject parkingbutton;
     public GameObject detachbutton;
     private LevelManager level;
-    private GameObject levelManager;
 	// Use this for initialization
 	void Start () {
         level = GameObject.Find("LevelManager").GetComponent<LevelManager>();

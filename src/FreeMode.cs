@@ -19,7 +19,6 @@ public class FreeMode : MonoBehaviour {
    public GameObject[] TrucksBack;
 
    private bl_MiniMap mini;
-   private bl_MiniMapItem miniItem;
    public GameObject MiniMap;
 
     private FreeModeGameManager gm;
@@ -62,20 +61,15 @@ public class FreeMode : MonoBehaviour {
 
             // A fifth child under child 1 is the parking point that a detach left on the tractor's
             // pose; the coupled tractor is moved onto it before activation so it appears there.
-            if (Trucks[selectedTruck].transform.GetChild(1).transform.childCount > 4) {
-                Transform parkingPoint = Trucks[selectedTruck].transform.GetChild(1).transform.GetChild(4).GetComponent<Transform>();
-                Trucks[selectedTruck].transform.GetChild(0).transform.position = parkingPoint.position;
-                Trucks[selectedTruck].transform.GetChild(0).transform.rotation = parkingPoint.rotation;
+            if (Trucks[selectedTruck].transform.GetChild(1).childCount > 4) {
+                Transform parkingPoint = Trucks[selectedTruck].transform.GetChild(1).GetChild(4);
+                Trucks[selectedTruck].transform.GetChild(0).position = parkingPoint.position;
+                Trucks[selectedTruck].transform.GetChild(0).rotation = parkingPoint.rotation;
                 Trucks[selectedTruck].transform.GetChild(0).gameObject.SetActive(true);
 
                 // The parking point is hidden while coupled and shown again on detach.
-                Trucks[selectedTruck].transform.GetChild(1).transform.GetChild(4).gameObject.SetActive(false);
+                Trucks[selectedTruck].transform.GetChild(1).GetChild(4).gameObject.SetActive(false);
             }
-        }
-        else
-        { 
-        
-        
         }
         // Re-targets the camera because the active vehicle changed.
         setCameraAngles();
@@ -88,12 +82,12 @@ public class FreeMode : MonoBehaviour {
     public void DetachingBack()
     {
 
-        Transform detachedCar = Trucks[selectedTruck].transform.GetChild(0).GetComponent<Transform>();
+        Transform detachedCar = Trucks[selectedTruck].transform.GetChild(0);
         // More than one child means the parked trailer's parking point is still under TrucksBack;
         // the first detach reparents it under the rig, so later detaches take the else branch.
         if (TrucksBack[selectedTruck].transform.childCount > 1)
         {
-            Transform parkingPoint = TrucksBack[selectedTruck].transform.GetChild(1).GetComponent<Transform>();
+            Transform parkingPoint = TrucksBack[selectedTruck].transform.GetChild(1);
             // The parking point is placed on the tractor's current pose.
             parkingPoint.position = detachedCar.position;
             parkingPoint.rotation = detachedCar.rotation;
@@ -103,9 +97,9 @@ public class FreeMode : MonoBehaviour {
             TrucksFront.transform.rotation = detachedCar.rotation;
             TrucksFront.SetActive(true);
 
-            Transform rigTrailer = Trucks[selectedTruck].transform.GetChild(1).GetComponent<Transform>();
-            // Moves the parking point into the coupled rig's trailer, so the TrucksBack check fails next time.
-            TrucksBack[selectedTruck].transform.GetChild(1).transform.parent = rigTrailer.transform;
+            Transform rigTrailer = Trucks[selectedTruck].transform.GetChild(1);
+            // Moves the parking point under the rig's trailer, so the TrucksBack check fails next time.
+            TrucksBack[selectedTruck].transform.GetChild(1).parent = rigTrailer;
             mini.m_Target = TrucksFront;
             gm.SetSelectedVehicle(TrucksFront.GetComponent<EVP.VehicleController>());
 
@@ -114,15 +108,13 @@ public class FreeMode : MonoBehaviour {
         {
 
 
-            // Fetched but unused here; the pose object is re-shown below instead.
-            Transform trailerTransform = Trucks[selectedTruck].transform.GetChild(1).transform.GetChild(4).GetComponent<Transform>();
             TrucksFront.transform.position = detachedCar.position;
             TrucksFront.transform.rotation = detachedCar.rotation;
             TrucksFront.SetActive(true);
 
             Trucks[selectedTruck].transform.GetChild(0).gameObject.SetActive(false);
 
-            Trucks[selectedTruck].transform.GetChild(1).transform.GetChild(4).gameObject.SetActive(true);
+            Trucks[selectedTruck].transform.GetChild(1).GetChild(4).gameObject.SetActive(true);
             mini.m_Target = TrucksFront;
             gm.SetSelectedVehicle(TrucksFront.GetComponent<EVP.VehicleController>());
         }
@@ -148,7 +140,7 @@ public class FreeMode : MonoBehaviour {
         {
             Camera.main.GetComponent<EVP.VehicleCameraController>().smoothFollowSettings.followVelocity = false;
         }
-        if (TrucksFront.activeSelf == true)
+        if (TrucksFront.activeSelf)
         {
             // Child 8 of the solo tractor holds its camera points; index count must exist among
             // them or the target stays unchanged.
@@ -188,12 +180,11 @@ public class FreeMode : MonoBehaviour {
        {
             Camera.main.GetComponent<EVP.VehicleCameraController>().smoothFollowSettings.followVelocity = false;
        }
-       int number = count;
-       if (TrucksFront.activeSelf == true)
+       if (TrucksFront.activeSelf)
        {
            for (int i = 0; i < TrucksFront.transform.GetChild(8).childCount; i++)
            {
-               if (i == number)
+               if (i == count)
                {
                     Camera.main.GetComponent<EVP.VehicleCameraController>().target = TrucksFront.transform.GetChild(8).GetChild(i);
                     Camera.main.GetComponent<EVP.VehicleCameraController>().DoSmoothFollow();
@@ -204,7 +195,7 @@ public class FreeMode : MonoBehaviour {
        {
            for (int i = 0; i < Trucks[selectedTruck].transform.GetChild(0).GetChild(7).childCount; i++)
            {
-               if (i == number)
+               if (i == count)
                {
                    Camera.main.GetComponent<EVP.VehicleCameraController>().target = Trucks[selectedTruck].transform.GetChild(0).GetChild(7).GetChild(i);
                    Camera.main.GetComponent<EVP.VehicleCameraController>().DoSmoothFollow();

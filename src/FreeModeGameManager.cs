@@ -51,7 +51,7 @@ public class FreeModeGameManager : MonoBehaviour {
         Camera.main.GetComponent<EVP.VehicleCameraController>().enabled = false;
         free = GameObject.Find("TrucksManager").GetComponent<FreeMode>();
        
-            Camera.main.GetComponent<EVP.VehicleCameraController>().target = free.TrucksFront.GetComponent<Transform>();
+            Camera.main.GetComponent<EVP.VehicleCameraController>().target = free.TrucksFront.transform;
         
         Invoke("camActive", 0.1f);
     }
@@ -85,10 +85,9 @@ public class FreeModeGameManager : MonoBehaviour {
                      // Vehicle sounds are re-enabled; Pause disabled them since time scale 0 does
                      // not stop audio.
                      GameObject[] audios = GameObject.FindGameObjectsWithTag("VehicleAudios");
-                     int count = audios.Length;
                      foreach (GameObject g in audios)
                      {
-                         Debug.Log("Length" + count);
+                         Debug.Log("Length" + audios.Length);
                          g.GetComponent<AudioSource>().enabled= true;
                      }
                 break;
@@ -103,7 +102,6 @@ public class FreeModeGameManager : MonoBehaviour {
                     preSelectedPanel[PlayerPrefs.GetInt("Steer")].GetComponent<Button>().Select();
 
                      GameObject[] pauseaudios = GameObject.FindGameObjectsWithTag("VehicleAudios");
-                     int pauseencount = pauseaudios.Length;
                      foreach (GameObject g in pauseaudios)
                      {
                          

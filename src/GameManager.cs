@@ -101,17 +101,15 @@ public class GameManager : MonoBehaviour {
         Camera.main.GetComponent<AudioSource>().enabled = false;
         // isComplete is cleared at the end of this block, so a second call saves nothing and
         // replays no music; only the vehicle audio is switched off again.
-        if (timer.isComplete == true)
+        if (timer.isComplete)
         {
             mainAudioSource.enabled = true;
             mainAudioSource.clip = levelCompleteSound;
             mainAudioSource.loop = false;
             mainAudioSource.Play();
-            int medals_won = timer.currentMedals;
+            SetMedals(currentLevel, timer.currentMedals);
             // The timer value is floored to whole seconds, so 83.9 is stored as 83.
-            int best_time = Mathf.FloorToInt(timer.timeStart);
-            SetMedals(currentLevel, medals_won);
-            SetBestTime(currentLevel, best_time);
+            SetBestTime(currentLevel, Mathf.FloorToInt(timer.timeStart));
             // Levels 2 and 6 offer the rate dialogue until RateUs has been set to 1.
             if ((currentLevel == 2) || (currentLevel == 6))
             {

@@ -40,7 +40,7 @@ public class LevelManager : MonoBehaviour {
         miniItem = DestinationChange.GetComponent<bl_MiniMapItem>();
         // currentDestination is read here, before AllLevels runs, so it uses index 0 of the
         // current level.
-        miniItem.Target = currentDestination.GetComponent<Transform> ();
+        miniItem.Target = currentDestination.transform;
 		AllLevels(levelIndex);
 		gm = GameObject.Find("GameManager").GetComponent<GameManager>();
 		currentDestination.SetActive(true);
@@ -131,10 +131,10 @@ public class LevelManager : MonoBehaviour {
 		}
 		// Level 9 also places a second child on destination 2.
 		if (val == 9) {
-			starting [val].transform.GetChild (0).transform.position = currentLevel.DestinationPoint [0].transform.position;
-			starting [val].transform.GetChild (0).transform.rotation = currentLevel.DestinationPoint [0].transform.rotation;
-			starting [val].transform.GetChild (1).transform.position = currentLevel.DestinationPoint [2].transform.position;
-			starting [val].transform.GetChild (1).transform.rotation = currentLevel.DestinationPoint [2].transform.rotation;
+			starting [val].transform.GetChild (0).position = currentLevel.DestinationPoint [0].transform.position;
+			starting [val].transform.GetChild (0).rotation = currentLevel.DestinationPoint [0].transform.rotation;
+			starting [val].transform.GetChild (1).position = currentLevel.DestinationPoint [2].transform.position;
+			starting [val].transform.GetChild (1).rotation = currentLevel.DestinationPoint [2].transform.rotation;
 			currentLevel.DestinationPoint [2].GetComponent<MeshRenderer> ().enabled = false;
 		}
     }
@@ -156,7 +156,7 @@ public class LevelManager : MonoBehaviour {
             destination_index++;
             Debug.Log(currentDestination.name);
             currentDestination.SetActive(true);
-            miniItem.Target = currentDestination.GetComponent<Transform>();
+            miniItem.Target = currentDestination.transform;
             // On level 9 reaching destination 2 shows an extra object under the level's starting
             // object.
             if (levelIndex == 9 && destination_index == 2)

@@ -67,7 +67,7 @@ public class LevelSelection : MonoBehaviour {
 		{
 			// Shows as many medal images as medals stored, for example 2 medals shows images 0 and
 			// 1.
-			if (PlayerPrefs.GetInt("Medal" + level_no.ToString()) != 0 && PlayerPrefs.GetInt("Medal"+level_no.ToString() ) >= i+1)
+			if (PlayerPrefs.GetInt("Medal" + level_no) != 0 && PlayerPrefs.GetInt("Medal" + level_no) >= i+1)
 			{
 				medal_images[i].SetActive(true);
 				Debug.Log(PlayerPrefs.GetInt("Medal"));
@@ -84,9 +84,8 @@ public class LevelSelection : MonoBehaviour {
 	{
         // For a stored 125 seconds this gives 2 minutes and 5 seconds, shown as 02:05.
         int minutes = Mathf.FloorToInt(PlayerPrefs.GetInt("Time" + level_no) / 60F);
-        int seconds = Mathf.FloorToInt(((PlayerPrefs.GetInt("Time" + level_no) - (minutes * 60))));
-        string output = string.Format("{00:00}:{01:00}", minutes, seconds);
-        timeText.text = output;
+        int seconds = PlayerPrefs.GetInt("Time" + level_no) - minutes * 60;
+        timeText.text = string.Format("{0:00}:{1:00}", minutes, seconds);
     }
 
     //choosing level

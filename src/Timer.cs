@@ -54,11 +54,11 @@ public GameObject[] DialogueMedals;
 	   
 	   int seconds=Mathf.FloorToInt(timeStart-(minutes*60));
 	   
-	   string timer=string.Format("{00:00}:{1:00}",minutes,seconds);
+	   string timer=string.Format("{0:00}:{1:00}",minutes,seconds);
 	   
-	   timerText.text=""+timer.ToString();
+	   timerText.text=timer;
 
-	   DialogueTimeText.text=""+timer.ToString();
+	   DialogueTimeText.text=timer;
     }
 
 

@@ -35,8 +35,8 @@ public VehicleController vc;
 			trucks[i].SetActive(true);
 			// Camera and input both use the truck's first child, which must carry the
 			// VehicleController.
-			Camera.main.GetComponent<VehicleCameraController>().target = trucks[i].gameObject.transform.GetChild(0);
-			vc = trucks[i].gameObject.transform.GetChild(0).GetComponent<VehicleController>();
+			Camera.main.GetComponent<VehicleCameraController>().target = trucks[i].transform.GetChild(0);
+			vc = trucks[i].transform.GetChild(0).GetComponent<VehicleController>();
 			}else
 			{
 			trucks[i].SetActive(false);

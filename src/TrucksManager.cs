@@ -98,7 +98,7 @@ public int count;
 	public void DetachingBack()
 	{
 	     // Uses selectedTruck from the last attach, so this must follow AttachingBack.
-	     Transform tractor = Trucks[selectedTruck].transform.GetChild(0).GetComponent<Transform>();
+	     Transform tractor = Trucks[selectedTruck].transform.GetChild(0);
 
 	     Trucks[selectedTruck].transform.GetChild(0).gameObject.SetActive(false);
 	
@@ -112,7 +112,6 @@ public int count;
 		
 		gm.SetSelectedVehicle(TrucksFront.GetComponent<EVP.VehicleController>());
 	
-	Transform target=TrucksFront.transform;
       
 		setCameraAngles();
 		
@@ -152,8 +151,6 @@ public int count;
 				{
 				Camera.main.GetComponent<VehicleCameraController>().target=TrucksFront.transform.GetChild(8).GetChild(i);
 				Camera.main.GetComponent<VehicleCameraController>().DoSmoothFollow();
-				}else{
-				continue;
 				}
 		    }
 		}else{
@@ -164,8 +161,6 @@ public int count;
 				{
 				Camera.main.GetComponent<VehicleCameraController>().target=Trucks[selectedTruck].transform.GetChild(0).GetChild(7).GetChild(i);
 				Camera.main.GetComponent<VehicleCameraController>().DoSmoothFollow();
-				}else{
-				continue;
 				}
 		    }
 		}
@@ -184,30 +179,24 @@ public int count;
 		Camera.main.GetComponent<VehicleCameraController>().smoothFollowSettings.followVelocity = false;
 		}
 
-        int view=count;
-
 		if(TrucksFront.activeSelf)
 		{
 		   for(int i = 0 ; i < TrucksFront.transform.GetChild(8).childCount ; i++)
 		    {
-				if(i == view)
+				if(i == count)
 				{
 				Camera.main.GetComponent<VehicleCameraController>().target=TrucksFront.transform.GetChild(8).GetChild(i);
 				Camera.main.GetComponent<VehicleCameraController>().DoSmoothFollow();
-				}else{
-				continue;
 				}
 		    }
 		}else{
 
 		for(int i = 0 ; i < Trucks[selectedTruck].transform.GetChild(0).GetChild(7).childCount ; i++)
 		    {
-				if(i ==view)
+				if(i ==count)
 				{
 				Camera.main.GetComponent<VehicleCameraController>().target=Trucks[selectedTruck].transform.GetChild(0).GetChild(7).GetChild(i);
 				Camera.main.GetComponent<VehicleCameraController>().DoSmoothFollow();
-				}else{
-				continue;
 				}
 		    }
 		}
