@@ -68,7 +68,7 @@ public class FreeMode : MonoBehaviour {
                 Trucks[selectedTruck].transform.GetChild(0).gameObject.SetActive(true);
 
                 // The parking point is hidden while coupled and shown again on detach.
-                Trucks[selectedTruck].transform.GetChild(1).GetChild(4).gameObject.SetActive(false);
+                parkingPoint.gameObject.SetActive(false);
             }
         }
         // Re-targets the camera because the active vehicle changed.
@@ -99,7 +99,7 @@ public class FreeMode : MonoBehaviour {
 
             Transform rigTrailer = Trucks[selectedTruck].transform.GetChild(1);
             // Moves the parking point under the rig's trailer, so the TrucksBack check fails next time.
-            TrucksBack[selectedTruck].transform.GetChild(1).parent = rigTrailer;
+            parkingPoint.parent = rigTrailer;
             mini.m_Target = TrucksFront;
             gm.SetSelectedVehicle(TrucksFront.GetComponent<EVP.VehicleController>());
 
